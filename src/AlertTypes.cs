@@ -1,0 +1,5 @@
+public enum AlertTypes
+{
+    Info,
+    Question
+}

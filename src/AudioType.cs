@@ -1,0 +1,5 @@
+public enum AudioType
+{
+    UI_BUTTON,
+    UI_BACK
+}

@@ -1,0 +1,10 @@
+public enum ChangeTypes
+{
+    None,
+    LinearIncrease,
+    CurveIncrease,
+    DifficultyIncrease,
+    LinearDecrease,
+    CurveDecrease,
+    DifficultyDecrease
+}

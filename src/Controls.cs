@@ -1,0 +1,6 @@
+public enum Controls
+{
+    Touch,
+    Sensor,
+    Mouse
+}

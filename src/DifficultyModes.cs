@@ -1,0 +1,7 @@
+public enum DifficultyModes
+{
+    Easy,
+    Normal,
+    Hard,
+    Extreme
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class Gyro
+{
+    public static bool isSuppported
+    {
+        get { return SystemInfo.supportsGyroscope; }
+    }
+}

@@ -1,0 +1,5 @@
+public enum Hands
+{
+    Right,
+    Left
+}

@@ -1,0 +1,5 @@
+public enum MessageBoxTypes
+{
+    YesNo,
+    OnlyOk
+}

@@ -1,0 +1,5 @@
+public enum ShotTypes
+{
+    Semi,
+    Auto
+}

@@ -1,0 +1,8 @@
+public enum WeaponTypes
+{
+    Pistol,
+    Smg,
+    Rifle,
+    Shotgun,
+    Sniper
+}
