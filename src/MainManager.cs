@@ -768,9 +768,9 @@ public static class MainManager
         {
             if(Weapons.weapons[i].available)
             {
-                // Sets ammo straight to the limit and restarts each weapon's timer at now, so the
-                // next timed refill needs a full 600 s.
-                Weapons.weapons[i].ammo = Weapons.weapons[i].currentAmmoLimit.value;
+                // Sets and saves ammo straight at the limit and restarts each weapon's timer at
+                // now, so the next timed refill needs a full 600 s.
+                Weapons.SetAmmo(i, Weapons.weapons[i].currentAmmoLimit.value);
                 UserPrefs.SetLong(Weapons.weapons[i].weaponKey + "_AmmoTimeInterval", timeNow);
             }
         }
@@ -944,6 +944,12 @@ public static class MainManager
             GarnodorTools.Notification.cancelNotification(saturdayPushID);
             saturdayPushID = 0;
         }
+
+        if(ammoPushID != 0) 
+        {
+            GarnodorTools.Notification.cancelNotification(ammoPushID);
+            ammoPushID = 0;
+        }
     }
 
     public static void SetupAllNotifications() 
@@ -981,6 +987,11 @@ public static class MainManager
                 // is 5 days, 432000 s. On Saturday, Next returns the following Saturday, 604800 s.
                 int tm = (int)Next(DateTime.Today, DayOfWeek.Saturday).Subtract(DateTime.Today).TotalSeconds;
                 saturdayPushID = GarnodorTools.Notification.scheduleNotification((long)tm, gameName, Localization.Get("SaturdayPushMessage"), Localization.Get("SaturdayPushMessage"), "push4", "small_notification", string.Empty, -1);
+            }
+            // Reminds when every owned weapon is full again.
+            if(maxAmmoTime > 0)
+            {
+                ammoPushID = GarnodorTools.Notification.scheduleNotification(maxAmmoTime, gameName, Localization.Get("AmmoPushMessage"), Localization.Get("AmmoPushMessage"), "push5", "small_notification", string.Empty, -1);
             }
         }
     }

@@ -125,13 +125,13 @@ public class RangeManager : MonoBehaviour
 
     /// <summary>
     /// Scales start by difficulty, rounds to a multiple of round when round &gt; 0, then clamps at
-    /// limit. limit is a ceiling for increases and a floor for decreases, and None yields 0. For
+    /// limit. limit is a ceiling for increases and a floor for decreases, and None keeps value. For
     /// LinearIncrease, start 50, factor 8 and difficulty 3 give 74, which rounds to 70. For
     /// LinearDecrease, start 100, factor 12 and difficulty 3 give 64, which rounds to 60.
     /// </summary>
     private int GenerateValue(ValueClass val, int difficulty, int round)
     {
-        int newValue = 0;
+        int newValue = val.value;
         if (val.changeType != ChangeTypes.None)
         {
             if (val.changeType == ChangeTypes.LinearIncrease)

@@ -103,7 +103,7 @@ public class SettingManager : MonoBehaviour
         // Quality defaults to level 1. The second argument false keeps this from firing
         // GraphicOnChange, which would open the restart prompt.
         GetChild.Toggle(graphicsObj, "GrpLevel" + UserPrefs.GetInt("Quality", 1)).Set(true, false);
-        viewSlider.value = UserPrefs.GetFloat("TouchViewSensitivity", 0.5f);
+        viewSlider.value = UserPrefs.GetFloat("ViewSensitivity", 0.5f);
         handToggle.startsActive = UserPrefs.GetBool("LeftHand", false);
 
         ShowLangList();

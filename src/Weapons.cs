@@ -982,8 +982,8 @@ public static class Weapons {
 
 	/// <summary>
 	/// Sets every stat to its top tier, saves each level and refills ammo to the new limit. Returns
-	/// the summed earnXp from each stat's current level through its top entry, counting the current
-	/// entry as well. Ammo-limit tiers add nothing because their earnXp is 0.
+	/// the summed earnXp of the tiers bought, from the one above each stat's current level through
+	/// its top entry. Ammo-limit tiers add nothing because their earnXp is 0.
 	/// </summary>
 	public static int UpgradeAll (int weaponId) {
     int res = 0;
@@ -991,27 +991,27 @@ public static class Weapons {
     weapons[weaponId].ammoLimitLevel = weapons[weaponId].ammoLimit.Length - 1;
     UserPrefs.SetInt("Weapon" + weaponId + "_AmmoLimitLevel", weapons[weaponId].ammoLimitLevel);
 		
-		for (int i = weapons[weaponId].accuracyLevel; i < weapons[weaponId].accuracy.Length; i++)
+		for (int i = weapons[weaponId].accuracyLevel + 1; i < weapons[weaponId].accuracy.Length; i++)
 			res += weapons[weaponId].accuracy[i].earnXp;
 		weapons[weaponId].accuracyLevel = weapons[weaponId].accuracy.Length - 1;
 		UserPrefs.SetInt("Weapon" + weaponId + "_AccuracyLevel", weapons[weaponId].accuracyLevel);
 		
-		for (int i = weapons[weaponId].damageLevel; i < weapons[weaponId].damage.Length; i++)
+		for (int i = weapons[weaponId].damageLevel + 1; i < weapons[weaponId].damage.Length; i++)
 			res += weapons[weaponId].damage[i].earnXp;
 		weapons[weaponId].damageLevel = weapons[weaponId].damage.Length - 1;
 		UserPrefs.SetInt("Weapon" + weaponId + "_DamageLevel", weapons[weaponId].damageLevel);
 		
-		for (int i = weapons[weaponId].reloadLevel; i < weapons[weaponId].reload.Length; i++)
+		for (int i = weapons[weaponId].reloadLevel + 1; i < weapons[weaponId].reload.Length; i++)
 			res += weapons[weaponId].reload[i].earnXp;
 		weapons[weaponId].reloadLevel = weapons[weaponId].reload.Length - 1;
 		UserPrefs.SetInt("Weapon" + weaponId + "_ReloadLevel", weapons[weaponId].reloadLevel);
 
-        for (int i = weapons[weaponId].fireRateLevel; i < weapons[weaponId].fireRate.Length; i++)
+        for (int i = weapons[weaponId].fireRateLevel + 1; i < weapons[weaponId].fireRate.Length; i++)
             res += weapons[weaponId].fireRate[i].earnXp;
         weapons[weaponId].fireRateLevel = weapons[weaponId].fireRate.Length - 1;
         UserPrefs.SetInt("Weapon" + weaponId + "_FireRateLevel", weapons[weaponId].fireRateLevel);
 
-        for (int i = weapons[weaponId].clipSizeLevel; i < weapons[weaponId].clipSize.Length; i++)
+        for (int i = weapons[weaponId].clipSizeLevel + 1; i < weapons[weaponId].clipSize.Length; i++)
             res += weapons[weaponId].clipSize[i].earnXp;
         weapons[weaponId].clipSizeLevel = weapons[weaponId].clipSize.Length - 1;
         UserPrefs.SetInt("Weapon" + weaponId + "_ClipSizeLevel", weapons[weaponId].clipSizeLevel);

@@ -152,7 +152,8 @@ namespace UnityEngine
         private static float Degrees(float radians)
         {
             float d = (float)(radians * 180.0 / Math.PI) % 360f;
-            return d < 0f ? d + 360f : d;
+            d = d < 0f ? d + 360f : d;
+            return d >= 360f ? 0f : d;
         }
 
         internal static Quaternion Inverse(Quaternion q)
