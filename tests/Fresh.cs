@@ -2,6 +2,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
+
+// MainManager and Weapons hold static game state that every test shares.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// Puts the game back as a first start on a new device leaves it, and builds levels as the program does.

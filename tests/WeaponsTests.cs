@@ -1,9 +1,6 @@
 using UnityEngine;
 using Xunit;
 
-// MainManager and Weapons hold static game state that every test shares.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class WeaponsTests
 {
     [Fact]
