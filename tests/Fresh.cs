@@ -19,10 +19,16 @@ public static class Fresh
     /// <summary>
     /// No objects, cleared prefs, notifications and sign-in, the catalogue as a first start reads
     /// it, and the profile to be read anew from the cleared prefs. The static constructors of
-    /// Weapons and MainManager run once a process, after the first clearing.
+    /// Weapons and MainManager run once a process, after the first clearing. The levels are
+    /// registered, so a test may save settings and then load one.
     /// </summary>
     public static void Start()
     {
+        if (!registered)
+        {
+            Levels.Register();
+            registered = true;
+        }
         foreach (Transform t in Resources.FindObjectsOfTypeAll(typeof(Transform)))
         {
             if (t.parent == null)
@@ -80,11 +86,6 @@ public static class Fresh
     public static void Load(string level)
     {
         Start();
-        if (!registered)
-        {
-            Levels.Register();
-            registered = true;
-        }
         Application.LoadLevel(level);
         Levels.RunUntilIdle();
     }
