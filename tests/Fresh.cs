@@ -60,6 +60,11 @@ public static class Fresh
         for (int i = 0; i < firstStart.Length; i++)
         {
             Weapons.weapons[i] = Copy(firstStart[i]);
+            if (Weapons.weapons[i].available)
+            {
+                // A first start seeds the ammo timer of an owned weapon.
+                UserPrefs.SetLong(Weapons.weapons[i].weaponKey + "_AmmoTimeInterval", (long)System.DateTime.Now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds);
+            }
         }
         Weapons.current = 0;
         foreach (FieldInfo f in typeof(MainManager).GetFields(hidden))
@@ -73,6 +78,8 @@ public static class Fresh
         typeof(MainManager).GetField("weaponsAmmoAdded", hidden).SetValue(null, null);
         typeof(MainManager).GetField("equipmentsChanged", hidden).SetValue(null, null);
         typeof(MainManager).GetMethod("GetEquipments", hidden).Invoke(null, null);
+        MainManager.tmpCash = MainManager.playerCash;
+        MainManager.tmpCoin = MainManager.playerCoin;
     }
 
     private static WeaponClass Copy(WeaponClass weapon)
