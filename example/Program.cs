@@ -80,7 +80,7 @@ public static class Program
         BindingFlags flags = BindingFlags.Public | BindingFlags.Static | (target != null ? BindingFlags.Instance : 0);
         foreach (MethodInfo m in type.GetMethods(flags))
         {
-            object[] values = m.Name == member ? Convert(args, m.GetParameters()) : null;
+            object[] values = m.Name == member ? Convert(args, ParameterTypes(m)) : null;
             if (values != null)
             {
                 return m.Invoke(m.IsStatic ? null : target, values);
@@ -95,14 +95,18 @@ public static class Program
         Type valueType = p != null ? p.PropertyType : f.FieldType;
         if (args.Count > 0)
         {
-            object value = Convert(args, new ParameterInfo[] { null }, valueType)[0];
+            object[] value = Convert(args, valueType);
+            if (value == null)
+            {
+                throw new FormatException(string.Join(" ", args) + " is no " + valueType.Name);
+            }
             if (p != null)
             {
-                p.SetValue(target, value);
+                p.SetValue(target, value[0]);
             }
             else
             {
-                f.SetValue(target, value);
+                f.SetValue(target, value[0]);
             }
         }
         return p != null ? p.GetValue(target) : f.GetValue(target);
@@ -135,21 +139,22 @@ public static class Program
         return null;
     }
 
-    private static object[] Convert(List<string> args, ParameterInfo[] parameters)
+    private static Type[] ParameterTypes(MethodInfo m)
     {
+        ParameterInfo[] parameters = m.GetParameters();
         Type[] types = new Type[parameters.Length];
         for (int i = 0; i < types.Length; i++)
         {
             types[i] = parameters[i].ParameterType;
         }
-        return Convert(args, parameters, types);
+        return types;
     }
 
     /// <summary>
     /// Reads the words as values of the given types: numbers, true or false, enum names, text, the
     /// name of an active GameObject, or two or three numbers for a vector. Null when they do not fit.
     /// </summary>
-    private static object[] Convert(List<string> args, ParameterInfo[] parameters, params Type[] types)
+    private static object[] Convert(List<string> args, params Type[] types)
     {
         object[] values = new object[types.Length];
         int next = 0;
