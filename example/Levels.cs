@@ -211,9 +211,7 @@ public static class Levels
 
         settings.langListBg = Make("LanguageListBg", root.transform);
         settings.langList = Make("LanguageList", root.transform);
-        settings.langItem = Make("LanguageItem", root.transform);
-        settings.langItem.AddComponent<UIToggle>().group = 1;
-        settings.langItem.GetComponent<UIToggle>().onChange = delegate (bool v) { settings.BtnLanguageItem(UIToggle.current.gameObject, v); };
+        settings.langItem = Toggle("LanguageItem", root.transform, 1, delegate (bool v) { settings.BtnLanguageItem(UIToggle.current.gameObject, v); }).gameObject;
         Label("Label", settings.langItem.transform, string.Empty);
         settings.langItem.SetActive(false);
 

@@ -45,6 +45,7 @@ public static class Program
             }
             PrintScreen();
         }
+        PlayerPrefs.Save();
         if (Application.quitRequested)
         {
             Console.WriteLine("The game quit.");
@@ -67,9 +68,9 @@ public static class Program
         if (typeof(Component).IsAssignableFrom(type))
         {
             GameObject named = args.Count > 0 ? GameObject.Find(args[0]) : null;
-            if (named != null && Component(named, type) != null)
+            target = named != null ? Component(named, type) : null;
+            if (target != null)
             {
-                target = Component(named, type);
                 args.RemoveAt(0);
             }
             else

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: kept in PlayerPrefs.json in the working directory, so values outlive the process.
+// Stand-in for Unity's PlayerPrefs: Save writes them to PlayerPrefs.json in the working directory, so values outlive the process.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -38,7 +38,6 @@ namespace UnityEngine
             Table("float").Remove(key);
             Table("string").Remove(key);
             Table(type)[key] = value;
-            Save();
         }
 
         public static int GetInt(string key, int defaultValue)
@@ -84,9 +83,11 @@ namespace UnityEngine
             Table("int").Clear();
             Table("float").Clear();
             Table("string").Clear();
-            Save();
         }
 
+        /// <summary>
+        /// Writes every value to the file; the host calls it when the game ends, as Unity does on quit.
+        /// </summary>
         public static void Save()
         {
             Table("int");
