@@ -20,6 +20,14 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The saved quality applies from the start of the level.
+    /// </summary>
+    private void Start()
+    {
+        GraphicQualityChanged();
+    }
+
     public void GraphicQualityChanged()
     {
         int quality = UserPrefs.GetInt("Quality", 1);

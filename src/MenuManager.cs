@@ -19,6 +19,14 @@ public class MenuManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The saved quality applies from the start of the level.
+    /// </summary>
+    private void Start()
+    {
+        GraphicQualityChanged();
+    }
+
+    /// <summary>
     /// Writes the texts that code put on screen again, in the new language.
     /// </summary>
     public void LanguageChanged()

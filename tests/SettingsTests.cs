@@ -67,7 +67,7 @@ public class SettingsTests
         Assert.False(GetChild.Toggle(general, "VibrationToggle").value);
     }
 
-    // Quality asks: cancel restores the saved toggle with no second prompt; OK saves, applies and quits.
+    // Quality asks: cancel restores the saved toggle with no second prompt; OK saves, applies and quits; a level starts with the saved quality.
     [Fact]
     public void QualityAsksThenAppliesAndQuitsOrIsRestored()
     {
@@ -87,6 +87,15 @@ public class SettingsTests
         Assert.Equal("Low", GetChild.Label(g, "Texture", "Value").text);
         Assert.False(MenuManager.ins.particles.activeSelf);
         Assert.True(Application.quitRequested);
+        Application.LoadLevel("Menu");
+        Levels.RunUntilIdle();
+        Assert.False(MenuManager.ins.lensFlares.activeSelf);
+        Assert.False(MenuManager.ins.particles.activeSelf);
+        UserPrefs.SetInt("Quality", 1);
+        Application.LoadLevel("Game");
+        Levels.RunUntilIdle();
+        Assert.False(GameManager.ins.lensFlares.activeSelf);
+        Assert.True(GameManager.ins.particles.activeSelf);
     }
 
     // Control modes cycle both ways and wrap, saved and applied; the hand mirrors sprites and buttons.
