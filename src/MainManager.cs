@@ -724,9 +724,9 @@ public static class MainManager
 
     public static void RefillAmmo()
     {
-        // Seconds since 1970 in local time, because DateTime.Now is local. A change of time zone
-        // or daylight saving shifts every interval measured against stored values.
-        long timeNow = (long)DateTime.Now.Subtract(new DateTime(1970,1,1)).TotalSeconds;
+        // Seconds since 1970 in UTC, so a change of time zone or daylight saving shifts no interval
+        // measured against stored values.
+        long timeNow = (long)DateTime.UtcNow.Subtract(new DateTime(1970,1,1)).TotalSeconds;
         for(int i = 0; i < Weapons.weapons.Length; i++)
         {
             if(Weapons.weapons[i].available)
@@ -763,7 +763,7 @@ public static class MainManager
     
     public static void RefillAllWeaponsAmmo()
     {
-        long timeNow = (long)DateTime.Now.Subtract(new DateTime(1970,1,1)).TotalSeconds;
+        long timeNow = (long)DateTime.UtcNow.Subtract(new DateTime(1970,1,1)).TotalSeconds;
         for(int i = 0; i < Weapons.weapons.Length; i++)
         {
             if(Weapons.weapons[i].available)
@@ -962,7 +962,7 @@ public static class MainManager
         {
             
             long maxAmmoTime = 0;
-            long timeNow = (long)DateTime.Now.Subtract(new DateTime(1970,1,1)).TotalSeconds;
+            long timeNow = (long)DateTime.UtcNow.Subtract(new DateTime(1970,1,1)).TotalSeconds;
             for(int i = 0; i < Weapons.weapons.Length; i++)
             {
                 if(Weapons.weapons[i].available && Weapons.weapons[i].ammo < Weapons.weapons[i].currentAmmoLimit.value)

@@ -185,8 +185,8 @@ public class RangeManager : MonoBehaviour
 
         for (int i = 0; i < indexes.Length; i++)
         {
-            // Integer Random.Range excludes its upper bound, so swap targets lie in 0..Length-3.
-            int randomSpot = Random.Range(0, indexes.Length - 2);
+            // Integer Random.Range excludes its upper bound, so swap targets lie in i..Length-1.
+            int randomSpot = Random.Range(i, indexes.Length);
             int temp = indexes[randomSpot];
             indexes[randomSpot] = indexes[i];
             indexes[i] = temp;

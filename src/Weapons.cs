@@ -700,10 +700,10 @@ public static class Weapons {
         weapons[weaponId].autoFire = UserPrefs.GetBool("Weapon" + weaponId + "_AutoFire", weapons[weaponId].shotType == ShotTypes.Auto ? true : false);
 
         // Seeds the ammo timer only once, for an owned weapon with no stored stamp. The stamp is
-        // whole Unix-epoch seconds taken from local clock time. This key is built from weaponKey,
+        // whole Unix-epoch seconds taken from the UTC clock. This key is built from weaponKey,
         // not from the array index like the other per-weapon keys.
         if (weapons[weaponId].available && !UserPrefs.HasKey(weapons[weaponId].weaponKey + "_AmmoTimeInterval")) {
-            UserPrefs.SetLong(weapons[weaponId].weaponKey + "_AmmoTimeInterval", (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
+            UserPrefs.SetLong(weapons[weaponId].weaponKey + "_AmmoTimeInterval", (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
         }
 
         weapons[weaponId].accuracy = new UpgradeClass[accuracyUpgrade];
@@ -867,7 +867,7 @@ public static class Weapons {
     UserPrefs.SetBool("Weapon" + weaponId + "_Available", true);
     UserPrefs.SetBool("Weapon" + weaponId + "_Locked", false);
 
-    UserPrefs.SetLong(weapons[weaponId].weaponKey + "_AmmoTimeInterval", (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
+    UserPrefs.SetLong(weapons[weaponId].weaponKey + "_AmmoTimeInterval", (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
 
     SeenWeapon(weaponId);
   }

@@ -7,7 +7,7 @@ public class AmmoTests
 {
     private static long Now()
     {
-        return (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+        return (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
     }
 
     private static long Refill(long ago)

@@ -63,7 +63,7 @@ public static class Fresh
             if (Weapons.weapons[i].available)
             {
                 // A first start seeds the ammo timer of an owned weapon.
-                UserPrefs.SetLong(Weapons.weapons[i].weaponKey + "_AmmoTimeInterval", (long)System.DateTime.Now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds);
+                UserPrefs.SetLong(Weapons.weapons[i].weaponKey + "_AmmoTimeInterval", (long)System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds);
             }
         }
         Weapons.current = 0;

@@ -52,6 +52,7 @@ public class RangeTests
         Fresh.Load("Menu");
         RangeManager rm = RangeManager.ins;
         RangeClass r = rm.ranges[0];
+        r.missionDifficulty = 2;
         for (int i = 0; i < 3; i++)
         {
             rm.NextMission(0);
