@@ -147,10 +147,10 @@ public static class MainManager
         get
         {
             // -1 means "not loaded yet". A negative stored value is therefore read again from
-            // UserPrefs on every get. The default is ammoPerCash, 10.
+            // UserPrefs on every get.
             if(_playerCash < 0)
             {
-                _playerCash = UserPrefs.GetInt("PlayerCash", ammoPerCash);
+                _playerCash = UserPrefs.GetInt("PlayerCash", 10);
             }
             return _playerCash;
         }
@@ -795,14 +795,14 @@ public static class MainManager
 
     private static void GetEquipments()
     {
-        // Three slots. Slot 0 starts unlocked and the others locked. unlockRank is i *
-        // ammoPerCash, so 0, 10 and 20.
+        // Three slots, unlocking at ranks 0, 10 and 20. Slot 0 starts unlocked and the others
+        // locked.
         equipments = new EquipmentClass[3];
         for(int i = 0; i < equipments.Length; i++) 
         {
             equipments[i] = new EquipmentClass();
 			equipments[i].locked = UserPrefs.GetBool ("Equipment" + i + "_Locked", i == 0 ? false : true);
-			equipments[i].unlockRank = i * ammoPerCash;
+			equipments[i].unlockRank = i * 10;
             // A locked slot always loads empty, whatever id was stored for it.
             if(!equipments[i].locked) 
             {

@@ -128,11 +128,6 @@ public static class Weapons {
     private static int clipSizeIncrase;
     private static int clipSizeBaseValue;
 
-	/// <summary>
-	/// Several weapon stats in the constructor are assigned from these constants instead of
-	/// literals (for example the MK23 base ammo limit is damagePriceFactor, 200). Changing a factor
-	/// also changes those stats.
-	/// </summary>
 	private const int ammoLimitFactor = 100;
 
     private const int accuracyPriceFactor = 75;
@@ -172,7 +167,7 @@ public static class Weapons {
 
       ammoLimitUpgrade = 4;
       ammoLimitIncrase = 40;
-      ammoLimitBaseValue = damagePriceFactor;
+      ammoLimitBaseValue = 200;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 5;
@@ -221,11 +216,11 @@ public static class Weapons {
 
       damageUpgrade = 5;
       damageIncrase = 5;
-      damageBaseValue = reloadPowerFactor;
+      damageBaseValue = 15;
 
       reloadUpgrade = 4;
       reloadIncrase = 5;
-      reloadBaseValue = damagePowerFactor;
+      reloadBaseValue = 60;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 10;
@@ -244,14 +239,14 @@ public static class Weapons {
       weapons[current].weaponType = WeaponTypes.Pistol;
       weapons[current].shotType = ShotTypes.Semi;
       weapons[current].unlockRank = 4;
-      weapons[current].unlockCash = damagePriceFactor;
+      weapons[current].unlockCash = 200;
       weapons[current].earnXp = 1250;
-      weapons[current].priceCash = ammoLimitFactor;
+      weapons[current].priceCash = 100;
       weapons[current].priceCoin = 10000;
 
       ammoLimitUpgrade = 4;
       ammoLimitIncrase = 35;
-      ammoLimitBaseValue = damagePriceFactor;
+      ammoLimitBaseValue = 200;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 5;
@@ -259,11 +254,11 @@ public static class Weapons {
 
       damageUpgrade = 5;
       damageIncrase = 4;
-      damageBaseValue = damageXpFactor;
+      damageBaseValue = 30;
 
       reloadUpgrade = 6;
       reloadIncrase = 5;
-      reloadBaseValue = damagePowerFactor;
+      reloadBaseValue = 60;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 7;
@@ -288,16 +283,16 @@ public static class Weapons {
       weapons[current].priceCoin = 7000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = fireRatePriceFactor;
+      ammoLimitIncrase = 50;
       ammoLimitBaseValue = 400;
 
       accuracyUpgrade = 5;
       accuracyIncrase = 5;
-      accuracyBaseValue = accuracyPriceFactor;
+      accuracyBaseValue = 75;
 
       damageUpgrade = 5;
       damageIncrase = 5;
-      damageBaseValue = reloadPowerFactor;
+      damageBaseValue = 15;
 
       reloadUpgrade = 5;
       reloadIncrase = 5;
@@ -305,7 +300,7 @@ public static class Weapons {
 
       fireRateUpgrade = 6;
       fireRateIncrase = 5;
-      fireRateBaseValue = fireRatePriceFactor;
+      fireRateBaseValue = 50;
 
       clipSizeUpgrade = 5;
       clipSizeIncrase = 3;
@@ -326,16 +321,16 @@ public static class Weapons {
       weapons[current].priceCoin = 15000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = fireRatePriceFactor;
+      ammoLimitIncrase = 50;
       ammoLimitBaseValue = 500;
 
       accuracyUpgrade = 5;
       accuracyIncrase = 5;
-      accuracyBaseValue = accuracyPriceFactor;
+      accuracyBaseValue = 75;
 
       damageUpgrade = 6;
       damageIncrase = 5;
-      damageBaseValue = clipSizeXpFactor;
+      damageBaseValue = 20;
 
       reloadUpgrade = 6;
       reloadIncrase = 5;
@@ -343,11 +338,11 @@ public static class Weapons {
 
       fireRateUpgrade = 6;
       fireRateIncrase = 4;
-      fireRateBaseValue = damagePowerFactor;
+      fireRateBaseValue = 60;
 
       clipSizeUpgrade = 5;
       clipSizeIncrase = 3;
-      clipSizeBaseValue = clipSizeXpFactor;
+      clipSizeBaseValue = 20;
 
       SetFeatures(current, false, true, false);
 	  
@@ -357,35 +352,35 @@ public static class Weapons {
       weapons[current].weaponKey = "ump45";
       weapons[current].weaponType = WeaponTypes.Rifle;
       weapons[current].shotType = ShotTypes.Auto;
-      weapons[current].unlockRank = clipSizeXpFactor;
+      weapons[current].unlockRank = 20;
       weapons[current].unlockCash = 0;
       weapons[current].earnXp = 4500;
       weapons[current].priceCash = 225;
       weapons[current].priceCoin = 25000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = damagePowerFactor;
+      ammoLimitIncrase = 60;
       ammoLimitBaseValue = 500;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 5;
-      accuracyBaseValue = damagePowerFactor;
+      accuracyBaseValue = 60;
 
       damageUpgrade = 6;
       damageIncrase = 6;
-      damageBaseValue = clipSizeXpFactor;
+      damageBaseValue = 20;
 
       reloadUpgrade = 6;
       reloadIncrase = 4;
-      reloadBaseValue = accuracyPriceFactor;
+      reloadBaseValue = 75;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 10;
-      fireRateBaseValue = fireRatePriceFactor;
+      fireRateBaseValue = 50;
 
       clipSizeUpgrade = 6;
       clipSizeIncrase = 3;
-      clipSizeBaseValue = clipSizeXpFactor;
+      clipSizeBaseValue = 20;
 
       SetFeatures(current, false, true, true);
 	  
@@ -402,7 +397,7 @@ public static class Weapons {
       weapons[current].priceCoin = 50000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = damagePowerFactor;
+      ammoLimitIncrase = 60;
       ammoLimitBaseValue = 600;
 
       accuracyUpgrade = 6;
@@ -411,7 +406,7 @@ public static class Weapons {
 
       damageUpgrade = 5;
       damageIncrase = 7;
-      damageBaseValue = damageXpFactor;
+      damageBaseValue = 30;
 
       reloadUpgrade = 6;
       reloadIncrase = 4;
@@ -440,12 +435,12 @@ public static class Weapons {
       weapons[current].priceCoin = 75000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = damagePowerFactor;
+      ammoLimitIncrase = 60;
       ammoLimitBaseValue = 600;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 5;
-      accuracyBaseValue = accuracyPriceFactor;
+      accuracyBaseValue = 75;
 
       damageUpgrade = 6;
       damageIncrase = 5;
@@ -457,7 +452,7 @@ public static class Weapons {
 
       fireRateUpgrade = 5;
       fireRateIncrase = 10;
-      fireRateBaseValue = damagePowerFactor;
+      fireRateBaseValue = 60;
 
       clipSizeUpgrade = 5;
       clipSizeIncrase = 3;
@@ -478,8 +473,8 @@ public static class Weapons {
       weapons[current].priceCoin = 60000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = clipSizeXpFactor;
-      ammoLimitBaseValue = ammoLimitFactor;
+      ammoLimitIncrase = 20;
+      ammoLimitBaseValue = 100;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 7;
@@ -491,7 +486,7 @@ public static class Weapons {
 
       reloadUpgrade = 6;
       reloadIncrase = 5;
-      reloadBaseValue = damageXpFactor;
+      reloadBaseValue = 30;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 1;
@@ -509,19 +504,19 @@ public static class Weapons {
       weapons[current].weaponKey = "striker12";
       weapons[current].weaponType = WeaponTypes.Shotgun;
       weapons[current].shotType = ShotTypes.Semi;
-      weapons[current].unlockRank = damageXpFactor;
+      weapons[current].unlockRank = 30;
       weapons[current].unlockCash = 0;
       weapons[current].earnXp = 15000;
       weapons[current].priceCash = 800;
       weapons[current].priceCoin = 100000;
 
       ammoLimitUpgrade = 4;
-      ammoLimitIncrase = clipSizeXpFactor;
+      ammoLimitIncrase = 20;
       ammoLimitBaseValue = 150;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 6;
-      accuracyBaseValue = reloadPowerFactor;
+      accuracyBaseValue = 15;
 
       damageUpgrade = 8;
       damageIncrase = 6;
@@ -529,11 +524,11 @@ public static class Weapons {
 
       reloadUpgrade = 6;
       reloadIncrase = 4;
-      reloadBaseValue = clipSizeXpFactor;
+      reloadBaseValue = 20;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 2;
-      fireRateBaseValue = clipSizeXpFactor;
+      fireRateBaseValue = 20;
 
       clipSizeUpgrade = 6;
       clipSizeIncrase = 2;
@@ -555,15 +550,15 @@ public static class Weapons {
 
       ammoLimitUpgrade = 4;
       ammoLimitIncrase = 10;
-      ammoLimitBaseValue = fireRatePriceFactor;
+      ammoLimitBaseValue = 50;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 7;
-      accuracyBaseValue = fireRatePriceFactor;
+      accuracyBaseValue = 50;
 
       damageUpgrade = 6;
       damageIncrase = 7;
-      damageBaseValue = damagePowerFactor;
+      damageBaseValue = 60;
 
       reloadUpgrade = 6;
       reloadIncrase = 6;
@@ -593,7 +588,7 @@ public static class Weapons {
 
       ammoLimitUpgrade = 4;
       ammoLimitIncrase = 25;
-      ammoLimitBaseValue = ammoLimitFactor;
+      ammoLimitBaseValue = 100;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 6;
@@ -605,7 +600,7 @@ public static class Weapons {
 
       reloadUpgrade = 6;
       reloadIncrase = 5;
-      reloadBaseValue = damagePowerFactor;
+      reloadBaseValue = 60;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 5;
@@ -631,11 +626,11 @@ public static class Weapons {
 
       ammoLimitUpgrade = 4;
       ammoLimitIncrase = 10;
-      ammoLimitBaseValue = damagePowerFactor;
+      ammoLimitBaseValue = 60;
 
       accuracyUpgrade = 6;
       accuracyIncrase = 8;
-      accuracyBaseValue = damagePowerFactor;
+      accuracyBaseValue = 60;
 
       damageUpgrade = 6;
       damageIncrase = 5;
@@ -643,7 +638,7 @@ public static class Weapons {
 
       reloadUpgrade = 6;
       reloadIncrase = 5;
-      reloadBaseValue = damagePowerFactor;
+      reloadBaseValue = 60;
 
       fireRateUpgrade = 6;
       fireRateIncrase = 8;
