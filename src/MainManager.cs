@@ -969,7 +969,7 @@ public static class MainManager
                 {
                     long dTime = UserPrefs.GetLong(Weapons.weapons[i].weaponKey + "_AmmoTimeInterval", timeNow);
                     long diff = timeNow - dTime;
-                    long tm = (long)(((Weapons.weapons[i].currentAmmoLimit.value-Weapons.weapons[i].ammo) / 50f) * 600f) - diff;
+                    long tm = (long)(((Weapons.weapons[i].currentAmmoLimit.value-Weapons.weapons[i].ammo) / (float)ammoPerPeriod) * ammoTimeInterval) - diff;
                     if(tm > maxAmmoTime) 
                     {
                         maxAmmoTime = tm;
