@@ -436,8 +436,7 @@ public static class MainManager
         {
             // Returns 0 both when the first filled slot holds weapon 0 and when every slot is
             // empty (-1).
-            int i = 0;
-            for(i = 0; i < equipments.Length; i++) 
+            for(int i = 0; i < equipments.Length; i++) 
             {
                 if(equipments[i].weaponId > -1) 
                 {
@@ -801,7 +800,7 @@ public static class MainManager
         for(int i = 0; i < equipments.Length; i++) 
         {
             equipments[i] = new EquipmentClass();
-			equipments[i].locked = UserPrefs.GetBool ("Equipment" + i + "_Locked", i == 0 ? false : true);
+			equipments[i].locked = UserPrefs.GetBool ("Equipment" + i + "_Locked", i != 0);
 			equipments[i].unlockRank = i * 10;
             // A locked slot always loads empty, whatever id was stored for it.
             if(!equipments[i].locked) 
@@ -977,16 +976,16 @@ public static class MainManager
                 }
             }
             
-            dailyBonusPushID = GarnodorTools.Notification.scheduleNotification((long)OnlineSettings.ins.settings.dailyBonusPushInterval, gameName, Localization.Get("DailyBonusPushMessage"), Localization.Get("DailyBonusPushMessage"), "push1", "small_notification", string.Empty, -1);
-            recall1PushID = GarnodorTools.Notification.scheduleNotification((long)OnlineSettings.ins.settings.recall1PushInterval, gameName, Localization.Get("Recall1PushMessage"), Localization.Get("Recall1PushMessage"), "push2", "small_notification", string.Empty, -1);
-            recall2PushID = GarnodorTools.Notification.scheduleNotification((long)OnlineSettings.ins.settings.recall2PushInterval, gameName, Localization.Get("Recall2PushMessage"), Localization.Get("Recall2PushMessage"), "push3", "small_notification", string.Empty, -1);
+            dailyBonusPushID = GarnodorTools.Notification.scheduleNotification(OnlineSettings.ins.settings.dailyBonusPushInterval, gameName, Localization.Get("DailyBonusPushMessage"), Localization.Get("DailyBonusPushMessage"), "push1", "small_notification", string.Empty, -1);
+            recall1PushID = GarnodorTools.Notification.scheduleNotification(OnlineSettings.ins.settings.recall1PushInterval, gameName, Localization.Get("Recall1PushMessage"), Localization.Get("Recall1PushMessage"), "push2", "small_notification", string.Empty, -1);
+            recall2PushID = GarnodorTools.Notification.scheduleNotification(OnlineSettings.ins.settings.recall2PushInterval, gameName, Localization.Get("Recall2PushMessage"), Localization.Get("Recall2PushMessage"), "push3", "small_notification", string.Empty, -1);
             // No Saturday reminder is scheduled on Thursday or Friday.
             if(DateTime.Today.DayOfWeek != DayOfWeek.Thursday && DateTime.Today.DayOfWeek != DayOfWeek.Friday)
             {
                 // The delay counts from today's midnight, not from the current time. On Monday it
                 // is 5 days, 432000 s. On Saturday, Next returns the following Saturday, 604800 s.
                 int tm = (int)Next(DateTime.Today, DayOfWeek.Saturday).Subtract(DateTime.Today).TotalSeconds;
-                saturdayPushID = GarnodorTools.Notification.scheduleNotification((long)tm, gameName, Localization.Get("SaturdayPushMessage"), Localization.Get("SaturdayPushMessage"), "push4", "small_notification", string.Empty, -1);
+                saturdayPushID = GarnodorTools.Notification.scheduleNotification(tm, gameName, Localization.Get("SaturdayPushMessage"), Localization.Get("SaturdayPushMessage"), "push4", "small_notification", string.Empty, -1);
             }
             // Reminds when every owned weapon is full again.
             if(maxAmmoTime > 0)

@@ -137,39 +137,39 @@ public class RangeManager : MonoBehaviour
             if (val.changeType == ChangeTypes.LinearIncrease)
             {
                 newValue = val.start + (int)(val.changeFactor * difficulty);
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * (int)round);
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 // Clamping runs after rounding, so the result can equal limit even when limit is
                 // not a multiple of round.
                 if (newValue > val.limit) newValue = val.limit;
             }
             else if (val.changeType == ChangeTypes.CurveIncrease)
             {
-                newValue = (int)(val.start * Mathf.Pow(val.changeFactor, (float)difficulty));
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * round);
+                newValue = (int)(val.start * Mathf.Pow(val.changeFactor, difficulty));
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 if (newValue > val.limit) newValue = val.limit;
             }
             else if (val.changeType == ChangeTypes.DifficultyIncrease)
             {
-                newValue = val.start + (int)((float)val.changeFactor * difficulty);
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * round);
+                newValue = val.start + (int)(val.changeFactor * difficulty);
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 if (newValue > val.limit) newValue = val.limit;
             }
             else if (val.changeType == ChangeTypes.LinearDecrease)
             {
                 newValue = val.start - (int)(val.changeFactor * difficulty);
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * (int)round);
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 if (newValue < val.limit) newValue = val.limit;
             }
             else if (val.changeType == ChangeTypes.CurveDecrease)
             {
-                newValue = (int)(val.start / Mathf.Pow(val.changeFactor, (float)difficulty));
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * (int)round);
+                newValue = (int)(val.start / Mathf.Pow(val.changeFactor, difficulty));
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 if (newValue < val.limit) newValue = val.limit;
             }
             else if (val.changeType == ChangeTypes.DifficultyDecrease)
             {
-                newValue = val.start - (int)((float)val.changeFactor * difficulty);
-                if (round > 0) newValue = (Mathf.RoundToInt((float)newValue / (float)round) * round);
+                newValue = val.start - (int)(val.changeFactor * difficulty);
+                if (round > 0) newValue = Mathf.RoundToInt((float)newValue / round) * round;
                 if (newValue < val.limit) newValue = val.limit;
             }
         }

@@ -28,7 +28,7 @@ public class WeaponPrefs : MonoBehaviour {
 
 	void OnEnable(){
 		// The child named weaponKey + "_ates" must exist under this weapon, or this line throws.
-		barrelFire = transform.FindChild(Weapons.weapons[weaponId].weaponKey + "_ates").transform;
+		barrelFire = transform.FindChild(Weapons.weapons[weaponId].weaponKey + "_ates");
 		if(GameObject.Find("CharacterHands") != null){
 			barrelFire.gameObject.SetActive(true);
 			syncFire = true;

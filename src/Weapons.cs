@@ -153,7 +153,6 @@ public static class Weapons {
       // changing the selected weapon; the static field stays 0 after construction.
       int current = 0;
 
-	  current = 0;
 	  weapons[current] = new WeaponClass ();
       weapons[current].weaponName = "MK23";
       weapons[current].weaponKey = "mk23";
@@ -692,7 +691,7 @@ public static class Weapons {
         weapons[weaponId].ammo = UserPrefs.GetInt("Weapon" + weaponId + "_Ammo", ammo);
 
         // The auto-fire default follows the gun's shot type, and a saved choice overrides it.
-        weapons[weaponId].autoFire = UserPrefs.GetBool("Weapon" + weaponId + "_AutoFire", weapons[weaponId].shotType == ShotTypes.Auto ? true : false);
+        weapons[weaponId].autoFire = UserPrefs.GetBool("Weapon" + weaponId + "_AutoFire", weapons[weaponId].shotType == ShotTypes.Auto);
 
         // Seeds the ammo timer only once, for an owned weapon with no stored stamp. The stamp is
         // whole Unix-epoch seconds taken from the UTC clock. This key is built from weaponKey,
@@ -845,7 +844,7 @@ public static class Weapons {
     // Counts only owned weapons. Example: 150 rounds against a combined limit of 300 gives 0.5. If
     // no weapon is available, both totals are 0 and the float division yields NaN, not an
     // exception.
-    return (float)ammo / (float)ammoLimit;
+    return (float)ammo / ammoLimit;
   }
 
   /// <summary>
