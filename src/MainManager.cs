@@ -62,7 +62,7 @@ public static class MainManager
     private static int _launchCount = -1;
     private static string _pushToken;
 
-    private static HZInterstitialAd.AdDisplayListener ir;
+    private static HZInterstitialAd.AdDisplayListener adDisplayListener;
 	
 	/// <summary>
 	/// Runs once, on first access to any MainManager member, so launchCount rises once per process
@@ -101,7 +101,7 @@ public static class MainManager
 		GetEquipments();
 		Rank.rankChanged += CheckRank;
 		
-		HZInterstitialAd.AdDisplayListener ir =
+		adDisplayListener =
 			new HZInterstitialAd.AdDisplayListener((adState, adTag) => {
 				// Audio and game time stop while an interstitial shows. On hide, timeScale is set
 				// to 1, not to whatever it was before.
@@ -114,7 +114,7 @@ public static class MainManager
 					Time.timeScale = 1;
 				}
 			});
-		HZInterstitialAd.setDisplayListener (ir);
+		HZInterstitialAd.setDisplayListener (adDisplayListener);
 		
 		HeyzapAds.start(heyzapPublisherID, HeyzapAds.FLAG_NO_OPTIONS);
 	}
