@@ -25,7 +25,7 @@ public class AmmoTests
         Assert.Equal(Localization.Get(key), Push.pending[id].message);
     }
 
-    // Job 7: 50 saved rounds per whole 600 s, the stamp moved by whole periods; a clock set back adds nothing; capped.
+    // 50 saved rounds per whole 600 s, the stamp moved by whole periods; a clock set back adds nothing; capped.
     [Fact]
     public void RefillAmmoAddsWholePeriodsAndCarriesTheRemainder()
     {
@@ -50,7 +50,7 @@ public class AmmoTests
         Assert.Equal(2, added);
     }
 
-    // Job 7: AddAmmo and the full refill raise the event, the full refill restarts the timer; totals count owned weapons.
+    // AddAmmo and the full refill raise the event, the full refill restarts the timer; totals count owned weapons.
     [Fact]
     public void AddAmmoAndFullRefillRaiseTheEventAndTotalsCountOwnedWeapons()
     {
@@ -74,7 +74,7 @@ public class AmmoTests
         Assert.Equal(2, added);
     }
 
-    // Mend 4 (job 7), jobs 9 and 10: a full refill, an upgrade, a purchase and an unlock are loaded after a restart.
+    // A full refill, an upgrade, a purchase and an unlock are loaded after a restart.
     [Fact]
     public void FullRefillUpgradeAndFlagsSurviveARestart()
     {
@@ -87,7 +87,7 @@ public class AmmoTests
         Assert.Contains("> Weapons.FirstUnlockedWeaponId\n= 2\n", second);
     }
 
-    // Job 8: the settings toggle schedules push1-4 with their delays; off cancels all, and the pref off schedules none.
+    // The settings toggle schedules push1-4 with their delays; off cancels all, and the pref off schedules none.
     [Fact]
     public void NotificationToggleSchedulesPushesAndCancelsThem()
     {
@@ -115,7 +115,7 @@ public class AmmoTests
         Assert.True(UserPrefs.GetBool("Notifications", false));
     }
 
-    // Job 8: Next gives the following such weekday, never the same day.
+    // Next gives the following such weekday, never the same day.
     [Fact]
     public void NextSkipsToTheFollowingWeekday()
     {
@@ -125,7 +125,7 @@ public class AmmoTests
         Assert.Equal(new DateTime(2024, 1, 8), MainManager.Next(saturday, DayOfWeek.Monday));
     }
 
-    // Mend 5: an owned weapon below its limit schedules push5 at the wait until full; CancelAll and the pref off cancel it.
+    // An owned weapon below its limit schedules push5 at the wait until full; CancelAll and the pref off cancel it.
     [Fact]
     public void AmmoFullPushIsScheduledAndCancelled()
     {

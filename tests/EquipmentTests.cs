@@ -8,7 +8,7 @@ public class EquipmentTests
         return MainManager.equipments[i].weaponId;
     }
 
-    // Job 2: a locked slot refuses, an equipped weapon swaps places, and the slots are saved and loaded back.
+    // A locked slot refuses, an equipped weapon swaps places, and the slots are saved and loaded back.
     [Fact]
     public void SlotsSavedAndLoaded()
     {
@@ -34,7 +34,7 @@ public class EquipmentTests
         Assert.True(MainManager.equipments[2].locked);
     }
 
-    // Job 4: each check is true and false at its bound, and skips empty slots.
+    // Each check is true and false at its bound, and skips empty slots.
     [Fact]
     public void EquipmentChecks()
     {
@@ -61,7 +61,7 @@ public class EquipmentTests
         Assert.False(MainManager.CheckEquipmentAmmo());
     }
 
-    // Job 5: EquipWeapon relaxes ammo, then power, puts the last match in slot 0, and fails for a type not owned.
+    // EquipWeapon relaxes ammo, then power, puts the last match in slot 0, and fails for a type not owned.
     [Fact]
     public void EquipWeaponRelaxes()
     {
@@ -78,7 +78,7 @@ public class EquipmentTests
         Assert.Equal(2, Slot(0));
     }
 
-    // Job 5: FindWeaponByTier falls back from unlocked, to buyable, to any of the type, to weapon 0.
+    // FindWeaponByTier falls back from unlocked, to buyable, to any of the type, to weapon 0.
     [Fact]
     public void FindWeaponByTierFallsBack()
     {
@@ -101,7 +101,7 @@ public class EquipmentTests
         return MainManager.ChangeEventValue(v, evnt, diff, round);
     }
 
-    // Job 6: every ChangeTypes branch, truncation, rounding halves to even before clamping at the limit.
+    // Every ChangeTypes branch, truncation, rounding halves to even before clamping at the limit.
     [Fact]
     public void ChangeEventValueBranches()
     {

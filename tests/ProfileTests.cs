@@ -15,7 +15,7 @@ public class ProfileTests
         return values;
     }
 
-    // Job 1: a restart counts one launch more and keeps the generated name; cash and coin defaults.
+    // A restart counts one launch more and keeps the generated name; cash and coin defaults.
     [Fact]
     public void ProfileSurvivesRestart()
     {
@@ -27,7 +27,7 @@ public class ProfileTests
         Assert.Equal(new string[] { "2", first[1] }, second);
     }
 
-    // Job 1: gains count for the three achievements, spends do not; difficulty mapping; referrer kept once known.
+    // Gains count for the three achievements, spends do not; difficulty mapping; referrer kept once known.
     [Fact]
     public void CoinsDifficultyAndReferrer()
     {
@@ -60,7 +60,7 @@ public class ProfileTests
         Assert.Equal(known, MainManager.referrer);
     }
 
-    // Job 3: a new rank reaches CheckRank; slots unlock at 0, 10 and 20, saved, each unlock raising equipmentsChanged.
+    // A new rank reaches CheckRank; slots unlock at 0, 10 and 20, saved, each unlock raising equipmentsChanged.
     [Fact]
     public void RankUnlocksSlots()
     {
@@ -82,7 +82,7 @@ public class ProfileTests
         Assert.Equal(8, changed);
     }
 
-    // Job 20: an interstitial shown pauses audio and time; closed, it resumes them.
+    // An interstitial shown pauses audio and time; closed, it resumes them.
     [Fact]
     public void AdPausesGame()
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 public class RangeTests
 {
-    // Job 13: Awake loads saved progress and scales missions by difficulty; None keeps its value (mend 2).
+    // Awake loads saved progress and scales missions by difficulty; None keeps its value.
     [Fact]
     public void MenuLoadsProgressAndScalesMissions()
     {

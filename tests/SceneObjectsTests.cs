@@ -4,7 +4,7 @@ using Xunit;
 
 public class SceneObjectsTests
 {
-    // Job 17: the flash's x scale drives _VertexLight (0 below 0.05, 0 on disable); no CharacterHands, no flash.
+    // The flash's x scale drives _VertexLight (0 below 0.05, 0 on disable); no CharacterHands, no flash.
     [Fact]
     public void MuzzleFlashDrivesVertexLight()
     {
@@ -28,7 +28,7 @@ public class SceneObjectsTests
         Assert.Equal(0f, Shader.GetGlobalFloat("_VertexLight"));
     }
 
-    // Job 18: the globe turns 40 deg/s; a marker fades in past 110 deg of yaw and out past 230.
+    // The globe turns 40 deg/s; a marker fades in past 110 deg of yaw and out past 230.
     [Fact]
     public void GlobeTurnsAndFadesMarkers()
     {
@@ -53,7 +53,7 @@ public class SceneObjectsTests
         Assert.Equal(0.3f, icons[1].transform.localScale.x, 4);
     }
 
-    // Job 18: in edit mode markers snap onto the sphere facing out with yaw only, and gizmos mark them.
+    // In edit mode markers snap onto the sphere facing out with yaw only, and gizmos mark them.
     [Fact]
     public void EditModeSnapsMarkersAndDrawsGizmos()
     {
@@ -81,7 +81,7 @@ public class SceneObjectsTests
         }
     }
 
-    // Job 19: the widget's size is read at Start, then the float fields are pushed each frame, truncated.
+    // The widget's size is read at Start, then the float fields are pushed each frame, truncated.
     [Fact]
     public void AnimationWidgetPushesTruncatedSize()
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 public class SettingsTests
 {
-    // Job 14: Show/Close play the animator; a tab shows its own page only.
+    // Show/Close play the animator; a tab shows its own page only.
     [Fact]
     public void PopupOpensClosesAndSwitchesPages()
     {
@@ -134,7 +134,7 @@ public class SettingsTests
         Assert.Equal(1f, GameManager.ins.touchControls.transform.localScale.x);
     }
 
-    // Mend 1: the view slider reads "ViewSensitivity", the key its handler saves and CharacterManager reads.
+    // The view slider reads "ViewSensitivity", the key its handler saves and CharacterManager reads.
     [Fact]
     public void ViewSensitivityReadBackOnLoad()
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 public class TransitionTests
 {
-    // Job 15: the screen fades in, Game loads as the bar rises to 1 and waits for Continue; TabContinue starts the round.
+    // The screen fades in, Game loads as the bar rises to 1 and waits for Continue; TabContinue starts the round.
     [Fact]
     public void GoToGameFadesLoadsAndWaitsForContinue()
     {

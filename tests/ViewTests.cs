@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 16, on the Menu level's WeaponView; each test restores the control mode and input.
+// The Menu level's WeaponView; each test restores the control mode and input.
 public class ViewTests : IDisposable
 {
     Controls before = MainManager.currentControl;

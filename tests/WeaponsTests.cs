@@ -4,7 +4,7 @@ using Xunit;
 
 public class WeaponsTests
 {
-    // Job 9: thirteen weapons, tables priced by tier, default flags, Find/FindId, current/next/max of Weapons.current.
+    // Thirteen weapons, tables priced by tier, default flags, Find/FindId, current/next/max of Weapons.current.
     [Fact]
     public void CatalogueBuildsTieredTablesAndSelectsByCurrent()
     {
@@ -33,7 +33,7 @@ public class WeaponsTests
         Assert.Equal(new int[] { 15, 20, 35 }, new int[] { Weapons.currentDamage.value, Weapons.nextDamage.value, Weapons.maxDamage.value });
     }
 
-    // Jobs 9, 10: each CheckRank unlocks the first locked weapon in rank; unlock, seen and buy flags in memory and saved.
+    // Each CheckRank unlocks the first locked weapon in rank; unlock, seen and buy flags in memory and saved.
     [Fact]
     public void RankUnlocksOneWeaponPerCheckAndFlagsAreSaved()
     {
@@ -66,7 +66,7 @@ public class WeaponsTests
         Assert.Equal(5, UserPrefs.GetLong("mk23_AmmoTimeInterval", 0));
     }
 
-    // Job 11: each stat goes up one tier a call, saved, and is refused at the top.
+    // Each stat goes up one tier a call, saved, and is refused at the top.
     [Fact]
     public void UpgradesGoOneTierAtATimeUntilTheTop()
     {
@@ -88,7 +88,7 @@ public class WeaponsTests
         Assert.Equal(Weapons.MaxPower(0), Weapons.Power(0));
     }
 
-    // Mend 3 (job 11): UpgradeAll tops every stat, refills to the new limit, returns the XP of the tiers bought only.
+    // UpgradeAll tops every stat, refills to the new limit, returns the XP of the tiers bought only.
     [Fact]
     public void UpgradeAllCountsOnlyTheTiersBought()
     {
@@ -103,7 +103,7 @@ public class WeaponsTests
         Assert.Equal(0, Weapons.UpgradeAll(0));
     }
 
-    // Job 12: MK23 rates 248 at base; NextPower raises the one stat named; min, max and the 1000 scale.
+    // MK23 rates 248 at base; NextPower raises the one stat named; min, max and the 1000 scale.
     [Fact]
     public void PowerRatesMk23AtBase()
     {
